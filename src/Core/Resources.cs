@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Resources;
 using System.Windows.Media.Imaging;
 using System.Windows.Markup;
+using System.Windows.Documents;
 
 namespace SelviVel.Core
 {
@@ -28,7 +29,7 @@ namespace SelviVel.Core
         {
             StreamResourceInfo sri =
                    Application.GetResourceStream(
-                   new Uri(assemblyName + ";component;" + relativeUri,
+                   new Uri(assemblyName + ";component/" + relativeUri,
                    UriKind.Relative));
             if (sri == null)
             {
