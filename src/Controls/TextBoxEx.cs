@@ -14,14 +14,13 @@ namespace SelviVel.Controls
 
         public new string Text
         {
-            // TrimEnd removes every trailing space, so user text that really ends in spaces comes
-            // back shorter than it was set.
-            get { return base.Text.TrimEnd(); }
+            // Only the one pad space is taken off; spaces the user typed stay.
+            get { return base.Text.EndsWith(" ") ? base.Text.Substring(0, base.Text.Length - 1) : base.Text; }
             set
             {
-                // Appends the pad space only when the value does not already end in one. A null
-                // value throws here.
-                base.Text = value.EndsWith(" ") ? value : string.Concat(value, " ");
+                // Always appends the pad space, so a value's own trailing space is kept. A null
+                // value clears the text.
+                base.Text = string.Concat(value, " ");
             }
         }
 

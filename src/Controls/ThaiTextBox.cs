@@ -221,7 +221,7 @@ namespace SelviVel.Controls
             ThaiToggled.Add(76, "ศ");
             ThaiToggled.Add(186, "ซ");
             ThaiToggled.Add(222, "ใ");
-            ThaiToggled.Add(90, "෴");
+            ThaiToggled.Add(90, "(");
             ThaiToggled.Add(88, "ฺ");
             ThaiToggled.Add(67, "ฉ");
             ThaiToggled.Add(86, "ฮ");
@@ -269,8 +269,10 @@ namespace SelviVel.Controls
 
         public new string Text
         {
-            get { return base.Text.TrimEnd(); }
-            set { base.Text = value.EndsWith(" ") ? value : string.Concat(value, " "); }
+            get { return base.Text.EndsWith(" ") ? base.Text.Substring(0, base.Text.Length - 1) : base.Text; }
+            // The key handlers pass text that still carries the pad, so a value ending in a space
+            // gets none.
+            set { base.Text = value != null && value.EndsWith(" ") ? value : string.Concat(value, " "); }
         }
 
         public bool IsUsingThai

@@ -102,10 +102,8 @@ namespace SelviVel.Core
                 return null;
             }
 
-            using (stream)
-            {
-                return new FontSource(stream);
-            }
+            // FontSource reads the stream when the font is used, so it keeps the stream open.
+            return new FontSource(stream);
         }
 
         public static FontSource GetFontSource(string relativeUri)
