@@ -23,10 +23,10 @@ namespace SelviVel.Controls
         private static Dictionary<int, string> ThaiNormal = new Dictionary<int, string>();
         /// <summary>
         /// Character classes used to reject invalid stacking and to skip combining marks. HMFullSet
-        /// is the lower vowels plus the others, the marks that attach to the previous character.
+        /// is the vowels above plus the others, the marks that attach to the previous character.
         /// </summary>
-        private static HashMap<string> HMVowelUpper = new HashMap<string>();
-        private static HashMap<string> HMVowelLower = new HashMap<string>();
+        private static HashMap<string> HMVowelSpacing = new HashMap<string>();
+        private static HashMap<string> HMVowelAbove = new HashMap<string>();
         private static HashMap<string> HMOthers = new HashMap<string>();
         private static HashMap<string> HMFullSet = new HashMap<string>();
         public static readonly DependencyProperty IsUsingThaiProperty = DependencyProperty.Register("IsUsingThai", typeof(bool), typeof(ThaiTextBox), new PropertyMetadata(IsUsingThaiChangedCallback));
@@ -231,16 +231,16 @@ namespace SelviVel.Controls
             ThaiToggled.Add(188, "ฒ");
             ThaiToggled.Add(190, "ฬ");
             ThaiToggled.Add(191, "ฦ");
-            HMVowelUpper.Add("ๅ");
-            HMVowelUpper.Add("ำ");
-            HMVowelUpper.Add("เ");
-            HMVowelUpper.Add("า");
-            HMVowelUpper.Add("ะ");
-            HMVowelLower.Add("ิ");
-            HMVowelLower.Add("ี");
-            HMVowelLower.Add("ึ");
-            HMVowelLower.Add("ื");
-            HMVowelLower.Add("ั");
+            HMVowelSpacing.Add("ๅ");
+            HMVowelSpacing.Add("ำ");
+            HMVowelSpacing.Add("เ");
+            HMVowelSpacing.Add("า");
+            HMVowelSpacing.Add("ะ");
+            HMVowelAbove.Add("ิ");
+            HMVowelAbove.Add("ี");
+            HMVowelAbove.Add("ึ");
+            HMVowelAbove.Add("ื");
+            HMVowelAbove.Add("ั");
             HMOthers.Add("่");
             HMOthers.Add("้");
             HMOthers.Add("๊");
@@ -248,9 +248,9 @@ namespace SelviVel.Controls
             HMOthers.Add("์");
             HMOthers.Add("็");
             HMOthers.Add("ํ");
-            // HMVowelUpper is left out of HMFullSet on purpose, so caret skipping and Delete treat
+            // HMVowelSpacing is left out of HMFullSet on purpose, so caret skipping and Delete treat
             // those vowels as standalone characters.
-            HMFullSet.AddRange(HMVowelLower.Items);
+            HMFullSet.AddRange(HMVowelAbove.Items);
             HMFullSet.AddRange(HMOthers.Items);
         }
 
@@ -449,13 +449,13 @@ namespace SelviVel.Controls
             // Unmapped keys such as arrows and Backspace go to the normal TextBox handling.
             if (string.IsNullOrEmpty(keyEntered)) { base.OnKeyDown(e); return; }
             // At the very start no combining mark can be typed, since there is nothing for it to
-            // attach to. Of the upper vowels only "เ" may open the text, because it is written
+            // attach to. Of the spacing vowels only "เ" may open the text, because it is written
             // before its consonant.
             if (start == 0)
             {
                 if (HMFullSet.Contains(keyEntered))
                 { e.Handled = true; return; }
-                if (HMVowelUpper.Contains(keyEntered) && keyEntered != "เ")
+                if (HMVowelSpacing.Contains(keyEntered) && keyEntered != "เ")
                 { e.Handled = true; return; }
                 // Whatever was selected or stood before the caret is dropped, and the caret moves
                 // to just after the new character.
@@ -464,17 +464,17 @@ namespace SelviVel.Controls
             }
             else
             {
-                // Rejects stacking combinations. A lower vowel may not follow an upper vowel, a
-                // tone mark or another lower vowel. A tone or other mark may not follow an upper
+                // Rejects stacking combinations. A vowel above may not follow a spacing vowel, a
+                // tone mark or another vowel above. A tone or other mark may not follow a spacing
                 // vowel or another mark. "ำ" may not be doubled.
                 bool allowed = true;
-                if (HMVowelLower.Contains(keyEntered) && HMVowelUpper.Contains(key))
+                if (HMVowelAbove.Contains(keyEntered) && HMVowelSpacing.Contains(key))
                     allowed = false;
-                if (allowed && HMOthers.Contains(keyEntered) && (HMVowelUpper.Contains(key) || HMOthers.Contains(key)))
+                if (allowed && HMOthers.Contains(keyEntered) && (HMVowelSpacing.Contains(key) || HMOthers.Contains(key)))
                     allowed = false;
-                if (allowed && HMVowelLower.Contains(keyEntered) && HMOthers.Contains(key))
+                if (allowed && HMVowelAbove.Contains(keyEntered) && HMOthers.Contains(key))
                     allowed = false;
-                if (allowed && HMVowelLower.Contains(keyEntered) && HMVowelLower.Contains(key))
+                if (allowed && HMVowelAbove.Contains(keyEntered) && HMVowelAbove.Contains(key))
                     allowed = false;
                 if (allowed && keyEntered == "ำ" && key == "ำ")
                     allowed = false;

@@ -90,12 +90,12 @@ namespace SelviVel.Tests
         [Theory]
         [InlineData(Y)]                     // a mark cannot open the text
         [InlineData(J)]
-        [InlineData(K)]                     // nor an upper vowel
-        [InlineData(D, K, B)]               // lower vowel after an upper vowel
-        [InlineData(D, K, J)]               // tone mark after an upper vowel
+        [InlineData(K)]                     // nor a spacing vowel
+        [InlineData(D, K, B)]               // vowel above after a spacing vowel
+        [InlineData(D, K, J)]               // tone mark after a spacing vowel
         [InlineData(D, J, H)]               // tone mark after a tone mark
-        [InlineData(D, J, B)]               // lower vowel after a tone mark
-        [InlineData(D, B, U)]               // lower vowel after a lower vowel
+        [InlineData(D, J, B)]               // vowel above after a tone mark
+        [InlineData(D, B, U)]               // vowel above after a vowel above
         [InlineData(192, D, E, E)]          // ำ doubled
         public void RejectedStackingLeavesTheTextAsItWas(params int[] codes)
         {
