@@ -14,7 +14,7 @@ namespace SelviVel.Controls
 
         /// <summary>
         /// Lookup tables from the platform key code to the string to insert. They are chosen by
-        /// IsShiftPressed and IsUsingThai in ToggledThaiKeyboard. Keys not listed give an empty
+        /// IsShiftPressed and IsUsingThai in GetKeyText. Keys not listed give an empty
         /// string.
         /// </summary>
         private static Dictionary<int, string> ThaiToggled = new Dictionary<int, string>();
@@ -295,7 +295,7 @@ namespace SelviVel.Controls
         /// and turned into an empty string, which OnKeyDown takes as "not a mapped key" and passes
         /// on to the base handling.
         /// </summary>
-        private string ToggledThaiKeyboard(int key)
+        private string GetKeyText(int key)
         {
             try
             {
@@ -386,13 +386,13 @@ namespace SelviVel.Controls
             // When text is selected, typing replaces the selection. first is what lies before it
             // and last is what follows it.
             int end = (SelectionLength > 0) ? SelectionStart + SelectionLength : SelectionStart;
-            string keyEntered = ToggledThaiKeyboard(e.PlatformKeyCode);
+            string keyEntered = GetKeyText(e.PlatformKeyCode);
             string text = base.Text;
             string first = text.Substring(0, start);
             string last = text.Substring(end);
-            // key is the character just before the caret and is used to test whether a new mark
-            // may stack on it. It is empty at the start of the text.
-            string key = (string.IsNullOrEmpty(first)) ? string.Empty : first[first.Length - 1].ToString();
+            // previous is the character just before the caret and is used to test whether a new
+            // mark may stack on it. It is empty at the start of the text.
+            string previous = (string.IsNullOrEmpty(first)) ? string.Empty : first[first.Length - 1].ToString();
             switch (e.Key)
             {
                 case Key.Left:
@@ -401,9 +401,9 @@ namespace SelviVel.Controls
                         int i = first.Length - 1;
                         // Steps left over combining marks so the caret lands on their base
                         // character rather than between marks.
-                        while (i > 0 && HMFullSet.Contains(key))
+                        while (i > 0 && HMFullSet.Contains(previous))
                         {
-                            key = first[--i].ToString();
+                            previous = first[--i].ToString();
                         }
                         SelectionStart = i;
                         e.Handled = true;
@@ -468,15 +468,15 @@ namespace SelviVel.Controls
                 // tone mark or another vowel above. A tone or other mark may not follow a spacing
                 // vowel or another mark. "ำ" may not be doubled.
                 bool allowed = true;
-                if (HMVowelAbove.Contains(keyEntered) && HMVowelSpacing.Contains(key))
+                if (HMVowelAbove.Contains(keyEntered) && HMVowelSpacing.Contains(previous))
                     allowed = false;
-                if (allowed && HMOthers.Contains(keyEntered) && (HMVowelSpacing.Contains(key) || HMOthers.Contains(key)))
+                if (allowed && HMOthers.Contains(keyEntered) && (HMVowelSpacing.Contains(previous) || HMOthers.Contains(previous)))
                     allowed = false;
-                if (allowed && HMVowelAbove.Contains(keyEntered) && HMOthers.Contains(key))
+                if (allowed && HMVowelAbove.Contains(keyEntered) && HMOthers.Contains(previous))
                     allowed = false;
-                if (allowed && HMVowelAbove.Contains(keyEntered) && HMVowelAbove.Contains(key))
+                if (allowed && HMVowelAbove.Contains(keyEntered) && HMVowelAbove.Contains(previous))
                     allowed = false;
-                if (allowed && keyEntered == "ำ" && key == "ำ")
+                if (allowed && keyEntered == "ำ" && previous == "ำ")
                     allowed = false;
                 if (!allowed)
                 { e.Handled = true; return; }
@@ -506,51 +506,51 @@ namespace SelviVel.Controls
 
         private static void IsUsingThaiChangedCallback(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            var ejTb = sender as ThaiTextBox;
+            var textBox = sender as ThaiTextBox;
             if ((bool)e.NewValue)
             {
                 // When a fade storyboard exists, it alone switches the indicator and the direct
                 // opacity settings are skipped. Without one, the images are switched at once. A
                 // sender that is not a ThaiTextBox throws here.
-                if (ejTb.sbFadeShow != null)
+                if (textBox.sbFadeShow != null)
                 {
-                    ejTb.sbFadeShow.Begin();
+                    textBox.sbFadeShow.Begin();
                     return;
                 }
-                if (ejTb.imgThai != null)
+                if (textBox.imgThai != null)
                 {
-                    ejTb.imgThai.Opacity = 1;
+                    textBox.imgThai.Opacity = 1;
                 }
-                if (ejTb.imgEng != null)
+                if (textBox.imgEng != null)
                 {
-                    ejTb.imgEng.Opacity = 0;
+                    textBox.imgEng.Opacity = 0;
                 }
             }
             else
             {
-                if (ejTb.sbFadeHide != null)
+                if (textBox.sbFadeHide != null)
                 {
-                    ejTb.sbFadeHide.Begin();
+                    textBox.sbFadeHide.Begin();
                     return;
                 }
-                if (ejTb.imgThai != null)
+                if (textBox.imgThai != null)
                 {
-                    ejTb.imgThai.Opacity = 0;
+                    textBox.imgThai.Opacity = 0;
                 }
-                if (ejTb.imgEng != null)
+                if (textBox.imgEng != null)
                 {
-                    ejTb.imgEng.Opacity = 1;
+                    textBox.imgEng.Opacity = 1;
                 }
             }
         }
         private static void IsShiftPressedChangedCallback(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            var ejTb = sender as ThaiTextBox;
-            if (ejTb.uiValidate != null)
+            var textBox = sender as ThaiTextBox;
+            if (textBox.uiValidate != null)
             {
                 // The validation panel is used as the shift indicator, shown only while Shift is
                 // held.
-                ejTb.uiValidate.Opacity = ((bool)e.NewValue) ? 1 : 0;
+                textBox.uiValidate.Opacity = ((bool)e.NewValue) ? 1 : 0;
             }
         }
 
