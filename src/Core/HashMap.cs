@@ -8,7 +8,7 @@ namespace SelviVel.Core
     /// </summary>
     public class HashMap<T> : System.Collections.Generic.IEnumerable<T>
     {
-        Dictionary<T, int> itemCounts = new Dictionary<T, int>();
+        Dictionary<T, int> items = new Dictionary<T, int>();
 
         /// <summary>
         /// Yields keys lazily, so changing the set while this is being enumerated throws on the
@@ -18,7 +18,7 @@ namespace SelviVel.Core
         {
             get
             {
-                foreach (var item in this.itemCounts.Keys)
+                foreach (var item in this.items.Keys)
                 {
                     yield return item;
                 }
@@ -38,10 +38,10 @@ namespace SelviVel.Core
         /// </summary>
         public void Add(T t)
         {
-            if (this.itemCounts.ContainsKey(t))
+            if (this.items.ContainsKey(t))
                 return;
 
-            this.itemCounts.Add(t, 0);
+            this.items.Add(t, 0);
         }
 
         /// <summary>
@@ -49,25 +49,25 @@ namespace SelviVel.Core
         /// </summary>
         public void Remove(T t)
         {
-            while (this.itemCounts.ContainsKey(t))
+            while (this.items.ContainsKey(t))
             {
-                this.itemCounts.Remove(t);
+                this.items.Remove(t);
             }
         }
 
         public bool Contains(T t)
         {
-            return this.itemCounts.ContainsKey(t);
+            return this.items.ContainsKey(t);
         }
 
         public IEnumerator<T> GetEnumerator()
         {
-            return this.itemCounts.Keys.GetEnumerator();
+            return this.items.Keys.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return this.itemCounts.Keys.GetEnumerator();
+            return this.items.Keys.GetEnumerator();
         }
     }
 }
