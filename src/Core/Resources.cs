@@ -120,8 +120,7 @@ namespace SelviVel.Core
             String xaml = GetString(relativeUri, assemblyName);
             if (xaml != null)
             {
-                Object xamlObject = XamlReader.Load(xaml);
-                return xamlObject;
+                return XamlReader.Load(xaml);
             }
 
             return null;
